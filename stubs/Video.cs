@@ -14,14 +14,24 @@ namespace UnityEngine.Video
         public delegate void EventHandler(VideoPlayer source);
         public event EventHandler prepareCompleted;
 
-        public string url;
+        string source;
         public uint width, height;
-        string preparedUrl, failedUrl;
-        bool preparing, playing;
+        bool preparing, prepared, failed, playing;
 
-        public bool isPlaying => enabled && playing && url == preparedUrl;
+        // A url that is set has to be prepared again.
+        public string url
+        {
+            get => source;
+            set
+            {
+                source = value;
+                prepared = failed = false;
+            }
+        }
 
-        public void Prepare() => preparing |= url != preparedUrl;
+        public bool isPlaying => enabled && playing && prepared;
+
+        public void Prepare() => preparing |= !prepared;
 
         // Plays once prepared.
         public void Play()
@@ -34,7 +44,7 @@ namespace UnityEngine.Video
         // completes on a later frame.
         internal void Step()
         {
-            if (!enabled || url == null || url == preparedUrl || url == failedUrl) return;
+            if (!enabled || url == null || prepared || failed) return;
             if (!preparing)
             {
                 preparing = true;
@@ -47,11 +57,11 @@ namespace UnityEngine.Video
             }
             catch (Exception e)
             {
-                failedUrl = url;
+                failed = true;
                 Debug.LogError("VideoPlayer cannot read " + url + ": " + e.Message);
                 return;
             }
-            preparedUrl = url;
+            prepared = true;
             PlayerLoop.Run(() => prepareCompleted?.Invoke(this));
         }
 
