@@ -23,6 +23,7 @@ public class SetTexture : MonoBehaviour
         Bottom = GameObject.Find("Bottom");
         Top = GameObject.Find("Top");
         Middle = GameObject.Find("Middle");
+        GameObject.Find("TopFx").GetComponent<VideoPlayer>().prepareCompleted += Vp_TopFx;
     }
 
 
