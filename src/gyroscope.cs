@@ -48,12 +48,12 @@ public class gyroscope : MonoBehaviour
             // Roll is forced to zero, so only pitch and yaw follow the rotation rate.
             Vector3 kkk = new Vector3(Euler.x + Speed.x, Euler.y + Speed.y, 0);
             //判断是否超过旋转阈值
-            if (kkk.x > rotateRange && kkk.x < 350) kkk.x = rotateRange;
-            if (kkk.x < (360 - rotateRange) && kkk.x > 350) kkk.x = 360 - rotateRange;
+            if (kkk.x > rotateRange && kkk.x < 180) kkk.x = rotateRange;
+            if (kkk.x < (360 - rotateRange) && kkk.x > 180) kkk.x = 360 - rotateRange;
 
             // Yaw is limited to three quarters of rotateRange, e.g. 40 gives 30 and 330.
-            if (kkk.y > 0.75f * rotateRange && kkk.y < 350) kkk.y = 0.75f * rotateRange;
-            if (kkk.y < (360 - 0.75f * rotateRange) && kkk.y > 350) kkk.y = 360 - 0.75f * rotateRange;
+            if (kkk.y > 0.75f * rotateRange && kkk.y < 180) kkk.y = 0.75f * rotateRange;
+            if (kkk.y < (360 - 0.75f * rotateRange) && kkk.y > 180) kkk.y = 360 - 0.75f * rotateRange;
 
             transform.localEulerAngles = kkk;
         }
