@@ -43,8 +43,8 @@ public class LoadingTests : PlayerTest
         Assert.Equal(-1, Get<MoveSpeed>("Middle").speed);
         Assert.Equal(2, Get<MoveSpeed>("Top").rotationSpeed);
         Assert.True(Get<VideoPlayer>("TopFx").isPlaying);
-        // After the top video and after the back picture.
-        Assert.True(Regex.Matches(Output, "getUnityMessage").Count >= 2);
+        // After the top video, the back picture and the filter's video.
+        Assert.Equal(3, Regex.Matches(Output, "getUnityMessage").Count);
     }
 
     void AssertDefaults()
