@@ -43,7 +43,7 @@ namespace UnityEngine.Networking
         public byte[] data;
     }
 
-    public class DownloadHandlerTexture : DownloadHandler
+    public static class DownloadHandlerTexture
     {
         // Decodes JPG and PNG; the texture is named after its file.
         public static Texture2D GetContent(UnityWebRequest www) =>

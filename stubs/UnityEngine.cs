@@ -121,8 +121,6 @@ namespace UnityEngine
         public static bool operator ==(Vector3 a, Vector3 b) =>
             (a.x - b.x) * (a.x - b.x) + (a.y - b.y) * (a.y - b.y) + (a.z - b.z) * (a.z - b.z) < 9.99999944E-11f;
         public static bool operator !=(Vector3 a, Vector3 b) => !(a == b);
-        public override bool Equals(object other) => other is Vector3 v && this == v;
-        public override int GetHashCode() => (x, y, z).GetHashCode();
         public override string ToString() => Vector2.Format(x, y, z);
     }
 
