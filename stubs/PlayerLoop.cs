@@ -1,5 +1,5 @@
 // Stand-in for Unity's player loop: the scene, Awake and Start, and frames of 1/60 s of game time
-// (scaled by Time.timeScale) that run FixedUpdate steps, Update, tweens, coroutines,
+// (scaled by Time.timeScale) that run FixedUpdate steps, tweens, Update, coroutines,
 // InvokeRepeating, video preparation and end-of-frame work. What the engine prints goes to
 // standard output behind the game time.
 using System;

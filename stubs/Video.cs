@@ -1,6 +1,6 @@
 // Stand-in for UnityEngine.Video: a player that reads a video's width and height from its file
 // (MetadataExtractor for mp4, 3gp and avi; the sequence header for mpeg) and raises
-// prepareCompleted once for each url. Nothing is decoded or drawn.
+// prepareCompleted once each time a url is set. Nothing is decoded or drawn.
 using System;
 using System.IO;
 using MetadataExtractor;
