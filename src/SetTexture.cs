@@ -720,7 +720,7 @@ public class SetTexture : MonoBehaviour
             if (uwr.isNetworkError || uwr.isHttpError)
             {
                 Debug.Log(uwr.error);
-                Middle.GetComponent<Renderer>().material.mainTexture = (Texture) Resources.Load("ZHENGZE/top");
+                Middle.GetComponent<Renderer>().material.mainTexture = (Texture) Resources.Load("ZHENGZE/middle");
             }
             else
             {
@@ -778,7 +778,7 @@ public class SetTexture : MonoBehaviour
             if (uwr.isNetworkError || uwr.isHttpError)
             {
                 Debug.Log(uwr.error);
-                Bottom.GetComponent<Renderer>().material.mainTexture = (Texture) Resources.Load("ZHENGZE/top");
+                Bottom.GetComponent<Renderer>().material.mainTexture = (Texture) Resources.Load("ZHENGZE/back");
             }
             else
             {
@@ -813,7 +813,7 @@ public class SetTexture : MonoBehaviour
             if (uwr.isNetworkError || uwr.isHttpError)
             {
                 Debug.Log(uwr.error);
-                Bottom.GetComponent<Renderer>().material.mainTexture = (Texture) Resources.Load("ZHENGZE/top");
+                GameObject.Find(obj).GetComponent<Renderer>().material.mainTexture = (Texture) Resources.Load("ZHENGZE/top");
             }
             else
             {
@@ -842,7 +842,7 @@ public class SetTexture : MonoBehaviour
             if (uwr.isNetworkError || uwr.isHttpError)
             {
                 Debug.Log(uwr.error);
-                Bottom.GetComponent<Renderer>().material.mainTexture = (Texture) Resources.Load("ZHENGZE/back");
+                GameObject.Find(obj).GetComponent<Renderer>().material.mainTexture = (Texture) Resources.Load("ZHENGZE/top");
             }
             else
             {
