@@ -909,11 +909,10 @@ public class SetTexture : MonoBehaviour
         }
 
         // The stream opens read and write with no sharing, so the file must not be held open
-        // elsewhere; an exception from parsing skips both Close calls.
+        // elsewhere; it is closed before parsing, so malformed JSON does not leave it open.
         FileStream fs = new FileStream(filepath, FileMode.Open);
         StreamReader sr = new StreamReader(fs);
         var ss = sr.ReadToEnd();
-        JsonData data = JsonMapper.ToObject(ss);
         if (fs != null)
         {
             fs.Close();
@@ -924,6 +923,7 @@ public class SetTexture : MonoBehaviour
             sr.Close();
         }
 
+        JsonData data = JsonMapper.ToObject(ss);
         return data;
     }
 
