@@ -148,8 +148,8 @@ public class SetTexture : MonoBehaviour
             var v1 = Bottom.GetComponent<VideoPlayer>();
             v1.url = path + "/back.mp4";
             v1.enabled = true;
-            // The handler is added on every load without removing the previous one, so repeated
-            // loads on the same player stack handlers and each fires on the next prepare.
+            // The handler is removed before it is added, so repeated loads keep one on the player.
+            v1.prepareCompleted -= Vp_BottomprepareCompleted;
             v1.prepareCompleted += Vp_BottomprepareCompleted;
             Resources.UnloadUnusedAssets();
         }
@@ -159,6 +159,7 @@ public class SetTexture : MonoBehaviour
             var v1 = Bottom.GetComponent<VideoPlayer>();
             v1.url = path + "/back.avi";
             v1.enabled = true;
+            v1.prepareCompleted -= Vp_BottomprepareCompleted;
             v1.prepareCompleted += Vp_BottomprepareCompleted;
             Resources.UnloadUnusedAssets();
         }
@@ -168,6 +169,7 @@ public class SetTexture : MonoBehaviour
             var v1 = Bottom.GetComponent<VideoPlayer>();
             v1.url = path + "/back.3gp";
             v1.enabled = true;
+            v1.prepareCompleted -= Vp_BottomprepareCompleted;
             v1.prepareCompleted += Vp_BottomprepareCompleted;
             Resources.UnloadUnusedAssets();
         }
@@ -177,6 +179,7 @@ public class SetTexture : MonoBehaviour
             var v1 = Bottom.GetComponent<VideoPlayer>();
             v1.url = path + "/back.mpeg";
             v1.enabled = true;
+            v1.prepareCompleted -= Vp_BottomprepareCompleted;
             v1.prepareCompleted += Vp_BottomprepareCompleted;
             Resources.UnloadUnusedAssets();
         }
@@ -227,6 +230,7 @@ public class SetTexture : MonoBehaviour
                 v1.enabled = true;
                 try
                 {
+                    v1.prepareCompleted -= Vp_BottomprepareCompleted;
                     v1.prepareCompleted += Vp_BottomprepareCompleted;
                 }
                 catch (Exception e)
@@ -271,6 +275,7 @@ public class SetTexture : MonoBehaviour
             var v1 = Middle.GetComponent<VideoPlayer>();
             v1.url = path + "/middle.mp4";
             v1.enabled = true;
+            v1.prepareCompleted -= Vp_MiddleprepareCompleted;
             v1.prepareCompleted += Vp_MiddleprepareCompleted;
 
             Resources.UnloadUnusedAssets();
@@ -281,6 +286,7 @@ public class SetTexture : MonoBehaviour
             var v1 = Middle.GetComponent<VideoPlayer>();
             v1.url = path + "/middle.avi";
             v1.enabled = true;
+            v1.prepareCompleted -= Vp_MiddleprepareCompleted;
             v1.prepareCompleted += Vp_MiddleprepareCompleted;
 
             Resources.UnloadUnusedAssets();
@@ -291,6 +297,7 @@ public class SetTexture : MonoBehaviour
             var v1 = Middle.GetComponent<VideoPlayer>();
             v1.url = path + "/middle.3gp";
             v1.enabled = true;
+            v1.prepareCompleted -= Vp_MiddleprepareCompleted;
             v1.prepareCompleted += Vp_MiddleprepareCompleted;
 
             Resources.UnloadUnusedAssets();
@@ -301,6 +308,7 @@ public class SetTexture : MonoBehaviour
             var v1 = Middle.GetComponent<VideoPlayer>();
             v1.url = path + "/middle.mpeg";
             v1.enabled = true;
+            v1.prepareCompleted -= Vp_MiddleprepareCompleted;
             v1.prepareCompleted += Vp_MiddleprepareCompleted;
 
             Resources.UnloadUnusedAssets();
@@ -346,6 +354,7 @@ public class SetTexture : MonoBehaviour
                 v1.enabled = true;
                 try
                 {
+                    v1.prepareCompleted -= Vp_MiddleprepareCompleted;
                     v1.prepareCompleted += Vp_MiddleprepareCompleted;
                 }
                 catch (Exception e)
@@ -391,6 +400,7 @@ public class SetTexture : MonoBehaviour
             var v1 = Top.GetComponent<VideoPlayer>();
             v1.url = path + "/TParticle.mp4";
             v1.enabled = true;
+            v1.prepareCompleted -= Vp_TopprepareCompleted;
             v1.prepareCompleted += Vp_TopprepareCompleted;
             Resources.UnloadUnusedAssets();
         }
@@ -400,6 +410,7 @@ public class SetTexture : MonoBehaviour
             var v1 = Top.GetComponent<VideoPlayer>();
             v1.url = path + "/TParticle.avi";
             v1.enabled = true;
+            v1.prepareCompleted -= Vp_TopprepareCompleted;
             v1.prepareCompleted += Vp_TopprepareCompleted;
 
             Resources.UnloadUnusedAssets();
@@ -410,6 +421,7 @@ public class SetTexture : MonoBehaviour
             var v1 = Top.GetComponent<VideoPlayer>();
             v1.url = path + "/TParticle.3gp";
             v1.enabled = true;
+            v1.prepareCompleted -= Vp_TopprepareCompleted;
             v1.prepareCompleted += Vp_TopprepareCompleted;
 
             Resources.UnloadUnusedAssets();
@@ -420,6 +432,7 @@ public class SetTexture : MonoBehaviour
             var v1 = Top.GetComponent<VideoPlayer>();
             v1.url = path + "/TParticle.mpeg";
             v1.enabled = true;
+            v1.prepareCompleted -= Vp_TopprepareCompleted;
             v1.prepareCompleted += Vp_TopprepareCompleted;
 
             Resources.UnloadUnusedAssets();
@@ -465,6 +478,7 @@ public class SetTexture : MonoBehaviour
                 v1.enabled = true;
                 try
                 {
+                    v1.prepareCompleted -= Vp_TopprepareCompleted;
                     v1.prepareCompleted += Vp_TopprepareCompleted;
                     // Only the top layer calls Prepare here; the other layers rely on the player
                     // being enabled to start preparing.
