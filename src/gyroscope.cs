@@ -5,7 +5,7 @@ public class gyroscope : MonoBehaviour
     //即时偏转角
     Vector3 nowEuler;
     //即时转动
-    Gyroscope go;
+    Gyroscope gyro;
     public float speedRot;
     public float gyroRate;
     //旋转限制范围
@@ -14,15 +14,15 @@ public class gyroscope : MonoBehaviour
     void Awake()
     {
         gyinfo = SystemInfo.supportsGyroscope;
-        go = Input.gyro;
-        go.enabled = true;
+        gyro = Input.gyro;
+        gyro.enabled = true;
     }
     void Start()
     {
         if(gyinfo)
         {
             // A gyroRate of 10 gives a 0.1 second interval.
-            go.updateInterval = 1 / gyroRate;
+            gyro.updateInterval = 1 / gyroRate;
         }
         
     }
@@ -38,7 +38,7 @@ public class gyroscope : MonoBehaviour
     private void CameraContr()
     {
         //获得即时偏转角
-        nowEuler = go.rotationRate;
+        nowEuler = gyro.rotationRate;
         //得到速度
         Vector2 Speed = new Vector2(-nowEuler.y * speedRot, nowEuler.x * speedRot);
         Vector3 Euler = transform.localEulerAngles;
@@ -46,16 +46,16 @@ public class gyroscope : MonoBehaviour
         if (System.Math.Sqrt(Speed.x * Speed.x + Speed.y * Speed.y) > 0.001f)
         {
             // Roll is forced to zero, so only pitch and yaw follow the rotation rate.
-            Vector3 kkk = new Vector3(Euler.x + Speed.x, Euler.y + Speed.y, 0);
+            Vector3 targetEuler = new Vector3(Euler.x + Speed.x, Euler.y + Speed.y, 0);
             //判断是否超过旋转阈值
-            if (kkk.x > rotateRange && kkk.x < 180) kkk.x = rotateRange;
-            if (kkk.x < (360 - rotateRange) && kkk.x > 180) kkk.x = 360 - rotateRange;
+            if (targetEuler.x > rotateRange && targetEuler.x < 180) targetEuler.x = rotateRange;
+            if (targetEuler.x < (360 - rotateRange) && targetEuler.x > 180) targetEuler.x = 360 - rotateRange;
 
             // Yaw is limited to three quarters of rotateRange, e.g. 40 gives 30 and 330.
-            if (kkk.y > 0.75f * rotateRange && kkk.y < 180) kkk.y = 0.75f * rotateRange;
-            if (kkk.y < (360 - 0.75f * rotateRange) && kkk.y > 180) kkk.y = 360 - 0.75f * rotateRange;
+            if (targetEuler.y > 0.75f * rotateRange && targetEuler.y < 180) targetEuler.y = 0.75f * rotateRange;
+            if (targetEuler.y < (360 - 0.75f * rotateRange) && targetEuler.y > 180) targetEuler.y = 360 - 0.75f * rotateRange;
 
-            transform.localEulerAngles = kkk;
+            transform.localEulerAngles = targetEuler;
         }
     }
 }
