@@ -105,28 +105,25 @@ public class SetTexture : MonoBehaviour
             File.Exists(path + "/right.webp"))
         {
             GameObject.Find("Bottom/on").GetComponent<Renderer>().enabled = true;
-            StartCoroutine(LoadSideIE(path + "/on.webp", "Bottom/on"));
+            StartCoroutine(LoadSidewebpIE(path + "/on.webp", "Bottom/on"));
             GameObject.Find("Bottom/down").GetComponent<Renderer>().enabled = true;
-            StartCoroutine(LoadSideIE(path + "/down.webp", "Bottom/down"));
+            StartCoroutine(LoadSidewebpIE(path + "/down.webp", "Bottom/down"));
             GameObject.Find("Bottom/left").GetComponent<Renderer>().enabled = true;
-            StartCoroutine(LoadSideIE(path + "/left.webp", "Bottom/left"));
+            StartCoroutine(LoadSidewebpIE(path + "/left.webp", "Bottom/left"));
             GameObject.Find("Bottom/right").GetComponent<Renderer>().enabled = true;
-            StartCoroutine(LoadSideIE(path + "/right.webp", "Bottom/right"));
+            StartCoroutine(LoadSidewebpIE(path + "/right.webp", "Bottom/right"));
         }
         else if (File.Exists(path + "/on.jpg") && File.Exists(path + "/down.jpg") && File.Exists(path + "/left.jpg") &&
                  File.Exists(path + "/right.jpg"))
         {
             GameObject.Find("Bottom/on").GetComponent<Renderer>().enabled = true;
-            // Despite the name, LoadSidewebpIE decodes ordinary images through
-            // UnityWebRequestTexture, which is why the JPG set uses it and the WebP set uses
-            // LoadSideIE.
-            StartCoroutine(LoadSidewebpIE(path + "/on.jpg", "Bottom/on"));
+            StartCoroutine(LoadSideIE(path + "/on.jpg", "Bottom/on"));
             GameObject.Find("Bottom/down").GetComponent<Renderer>().enabled = true;
-            StartCoroutine(LoadSidewebpIE(path + "/down.jpg", "Bottom/down"));
+            StartCoroutine(LoadSideIE(path + "/down.jpg", "Bottom/down"));
             GameObject.Find("Bottom/left").GetComponent<Renderer>().enabled = true;
-            StartCoroutine(LoadSidewebpIE(path + "/left.jpg", "Bottom/left"));
+            StartCoroutine(LoadSideIE(path + "/left.jpg", "Bottom/left"));
             GameObject.Find("Bottom/right").GetComponent<Renderer>().enabled = true;
-            StartCoroutine(LoadSidewebpIE(path + "/right.jpg", "Bottom/right"));
+            StartCoroutine(LoadSideIE(path + "/right.jpg", "Bottom/right"));
         }
         else
         {
@@ -817,7 +814,7 @@ public class SetTexture : MonoBehaviour
         }
     }
 
-    IEnumerator LoadSideIE(string name, String obj)
+    IEnumerator LoadSidewebpIE(string name, String obj)
     {
         using (var uwr = UnityWebRequest.Get(("file:///" + name)))
         {
@@ -847,7 +844,7 @@ public class SetTexture : MonoBehaviour
         }
     }
 
-    IEnumerator LoadSidewebpIE(string name, String obj)
+    IEnumerator LoadSideIE(string name, String obj)
     {
         using (var uwr = UnityWebRequestTexture.GetTexture("file:///" + name))
         {
