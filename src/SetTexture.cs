@@ -1161,133 +1161,112 @@ public class SetTexture : MonoBehaviour
     {
         // Every host setter parses with float.Parse, so a malformed value throws and leaves the
         // field unchanged.
-        float input_GAIN = float.Parse(setGain);
-        Bottom.GetComponent<NewBehaviourScript>().gain = input_GAIN;
+        Bottom.GetComponent<NewBehaviourScript>().gain = float.Parse(setGain);
     }
 
     void SetBackWeak(string setGain)
     {
-        float input_GAIN = float.Parse(setGain);
-        Bottom.GetComponent<NewBehaviourScript>().WeakFactor = input_GAIN;
+        Bottom.GetComponent<NewBehaviourScript>().WeakFactor = float.Parse(setGain);
     }
 
     void SetBackSpeed(string setGain)
     {
-        float input_GAIN = float.Parse(setGain);
-        Bottom.GetComponent<MoveSpeed>().speed = input_GAIN;
+        Bottom.GetComponent<MoveSpeed>().speed = float.Parse(setGain);
     }
 
     void SetBackRotate(string setGain)
     {
-        float input_GAIN = float.Parse(setGain);
-        Bottom.GetComponent<MoveSpeed>().rotationSpeed = input_GAIN;
+        Bottom.GetComponent<MoveSpeed>().rotationSpeed = float.Parse(setGain);
     }
 
     void SetBackPosx(string setGain)
     {
-        float input_GAIN = float.Parse(setGain);
-        Bottom.GetComponent<NewBehaviourScript>().screenPos.x = input_GAIN;
+        Bottom.GetComponent<NewBehaviourScript>().screenPos.x = float.Parse(setGain);
     }
 
     void SetBackPosy(string setGain)
     {
-        float input_GAIN = float.Parse(setGain);
-        Bottom.GetComponent<NewBehaviourScript>().screenPos.y = input_GAIN;
+        Bottom.GetComponent<NewBehaviourScript>().screenPos.y = float.Parse(setGain);
     }
 
     void SetBackShader(string setGain)
     {
         // The host sends only the shader's short name; the ScreenEffect/ prefix is added here,
         // unlike the JSON, which stores the full name.
-        String path = "ScreenEffect/" + setGain;
-        Bottom.GetComponent<Renderer>().material.shader = Shader.Find(path);
+        Bottom.GetComponent<Renderer>().material.shader = Shader.Find("ScreenEffect/" + setGain);
     }
 
     //========================================Middle
     void SetMiddleGain(string setGain)
     {
-        float input_GAIN = float.Parse(setGain);
-        Middle.GetComponent<NewBehaviourScript>().gain = input_GAIN;
+        Middle.GetComponent<NewBehaviourScript>().gain = float.Parse(setGain);
     }
 
     void SetMiddleWeak(string setGain)
     {
-        float input_GAIN = float.Parse(setGain);
-        Middle.GetComponent<NewBehaviourScript>().WeakFactor = input_GAIN;
+        Middle.GetComponent<NewBehaviourScript>().WeakFactor = float.Parse(setGain);
     }
 
     void SetMiddleSpeed(string setGain)
     {
-        float input_GAIN = float.Parse(setGain);
-        Middle.GetComponent<MoveSpeed>().speed = input_GAIN;
+        Middle.GetComponent<MoveSpeed>().speed = float.Parse(setGain);
     }
 
     void SetMiddleRotate(string setGain)
     {
-        float input_GAIN = float.Parse(setGain);
-        Middle.GetComponent<MoveSpeed>().rotationSpeed = input_GAIN;
+        Middle.GetComponent<MoveSpeed>().rotationSpeed = float.Parse(setGain);
     }
 
     void SetMiddlePosx(string setGain)
     {
-        float input_GAIN = float.Parse(setGain);
-        Middle.GetComponent<NewBehaviourScript>().screenPos.x = input_GAIN;
+        Middle.GetComponent<NewBehaviourScript>().screenPos.x = float.Parse(setGain);
     }
 
     void SetMiddlePosy(string setGain)
     {
-        float input_GAIN = float.Parse(setGain);
-        Middle.GetComponent<NewBehaviourScript>().screenPos.y = input_GAIN;
+        Middle.GetComponent<NewBehaviourScript>().screenPos.y = float.Parse(setGain);
     }
 
     void SetMiddleShader(string setGain)
     {
-        string path = "ScreenEffect/" + setGain;
-        Middle.GetComponent<Renderer>().material.shader = Shader.Find(path);
+        Middle.GetComponent<Renderer>().material.shader = Shader.Find("ScreenEffect/" + setGain);
     }
 
 
     //========================================Top
     void SetTopGain(string setGain)
     {
-        float input_GAIN = float.Parse(setGain);
-        Top.GetComponent<NewBehaviourScript>().gain = input_GAIN;
+        Top.GetComponent<NewBehaviourScript>().gain = float.Parse(setGain);
     }
 
     void SetTopWeak(string setGain)
     {
-        float input_GAIN = float.Parse(setGain);
-        Top.GetComponent<NewBehaviourScript>().WeakFactor = input_GAIN;
+        Top.GetComponent<NewBehaviourScript>().WeakFactor = float.Parse(setGain);
     }
 
     void SetTopSpeed(string setGain)
     {
-        float input_GAIN = float.Parse(setGain);
-        Top.GetComponent<MoveSpeed>().speed = input_GAIN;
+        Top.GetComponent<MoveSpeed>().speed = float.Parse(setGain);
     }
 
     void SetTopRotate(string setGain)
     {
-        float input_GAIN = float.Parse(setGain);
-        Top.GetComponent<MoveSpeed>().rotationSpeed = input_GAIN;
+        Top.GetComponent<MoveSpeed>().rotationSpeed = float.Parse(setGain);
     }
 
     void SetTopPosx(string setGain)
     {
-        float input_GAIN = float.Parse(setGain);
-        Top.GetComponent<NewBehaviourScript>().screenPos.x = input_GAIN;
+        Top.GetComponent<NewBehaviourScript>().screenPos.x = float.Parse(setGain);
     }
 
     void SetTopPosy(string setGain)
     {
-        float input_GAIN = float.Parse(setGain);
-        Top.GetComponent<NewBehaviourScript>().screenPos.y = input_GAIN;
+        Top.GetComponent<NewBehaviourScript>().screenPos.y = float.Parse(setGain);
     }
 
     void SetTopShader(string setGain)
     {
-        string path = "ScreenEffect/" + setGain;
-        Top.GetComponent<Renderer>().material.shader = Shader.Find(path);
+        Top.GetComponent<Renderer>().material.shader = Shader.Find("ScreenEffect/" + setGain);
     }
     
     private string[] GetPathMenu(string MenuPath)
