@@ -1067,37 +1067,37 @@ public class SetTexture : MonoBehaviour
         #region JSON进行CURD操作
 
         GameObject go = GameObject.Find("Middle");
-        JsonData gains = new JsonData();
+        JsonData middleJson = new JsonData();
         // Numbers are saved as strings with three decimals, so 0.01234 is stored as "0.012";
         // ReadJosnSetting parses them back with float.Parse, which uses the current culture and
         // can reject a comma-decimal form.
-        gains["gain"] = go.GetComponent<NewBehaviourScript>().gain.ToString("f3");
-        gains["weak"] = go.GetComponent<NewBehaviourScript>().WeakFactor.ToString("f3");
-        gains["posx"] = go.GetComponent<NewBehaviourScript>().screenPos.x.ToString("f3");
-        gains["posy"] = go.GetComponent<NewBehaviourScript>().screenPos.y.ToString("f3");
-        gains["speed"] = go.GetComponent<MoveSpeed>().speed.ToString("f3");
-        gains["rotate"] = go.GetComponent<MoveSpeed>().rotationSpeed.ToString("f3");
-        gains["script"] = go.GetComponent<Renderer>().material.shader.name;
+        middleJson["gain"] = go.GetComponent<NewBehaviourScript>().gain.ToString("f3");
+        middleJson["weak"] = go.GetComponent<NewBehaviourScript>().WeakFactor.ToString("f3");
+        middleJson["posx"] = go.GetComponent<NewBehaviourScript>().screenPos.x.ToString("f3");
+        middleJson["posy"] = go.GetComponent<NewBehaviourScript>().screenPos.y.ToString("f3");
+        middleJson["speed"] = go.GetComponent<MoveSpeed>().speed.ToString("f3");
+        middleJson["rotate"] = go.GetComponent<MoveSpeed>().rotationSpeed.ToString("f3");
+        middleJson["script"] = go.GetComponent<Renderer>().material.shader.name;
 
         go = GameObject.Find("Bottom");
-        JsonData gaind = new JsonData();
-        gaind["gain"] = go.GetComponent<NewBehaviourScript>().gain.ToString("f3");
-        gaind["weak"] = go.GetComponent<NewBehaviourScript>().WeakFactor.ToString("f3");
-        gaind["posx"] = go.GetComponent<NewBehaviourScript>().screenPos.x.ToString("f3");
-        gaind["posy"] = go.GetComponent<NewBehaviourScript>().screenPos.y.ToString("f3");
-        gaind["speed"] = go.GetComponent<MoveSpeed>().speed.ToString("f3");
-        gaind["rotate"] = go.GetComponent<MoveSpeed>().rotationSpeed.ToString("f3");
-        gaind["script"] = go.GetComponent<Renderer>().material.shader.name;
+        JsonData backJson = new JsonData();
+        backJson["gain"] = go.GetComponent<NewBehaviourScript>().gain.ToString("f3");
+        backJson["weak"] = go.GetComponent<NewBehaviourScript>().WeakFactor.ToString("f3");
+        backJson["posx"] = go.GetComponent<NewBehaviourScript>().screenPos.x.ToString("f3");
+        backJson["posy"] = go.GetComponent<NewBehaviourScript>().screenPos.y.ToString("f3");
+        backJson["speed"] = go.GetComponent<MoveSpeed>().speed.ToString("f3");
+        backJson["rotate"] = go.GetComponent<MoveSpeed>().rotationSpeed.ToString("f3");
+        backJson["script"] = go.GetComponent<Renderer>().material.shader.name;
 
         go = GameObject.Find("Top");
-        JsonData gainx = new JsonData();
-        gainx["gain"] = go.GetComponent<NewBehaviourScript>().gain.ToString("f3");
-        gainx["weak"] = go.GetComponent<NewBehaviourScript>().WeakFactor.ToString("f3");
-        gainx["posx"] = go.GetComponent<NewBehaviourScript>().screenPos.x.ToString("f3");
-        gainx["posy"] = go.GetComponent<NewBehaviourScript>().screenPos.y.ToString("f3");
-        gainx["speed"] = go.GetComponent<MoveSpeed>().speed.ToString("f3");
-        gainx["rotate"] = go.GetComponent<MoveSpeed>().rotationSpeed.ToString("f3");
-        gainx["script"] = go.GetComponent<Renderer>().material.shader.name;
+        JsonData topJson = new JsonData();
+        topJson["gain"] = go.GetComponent<NewBehaviourScript>().gain.ToString("f3");
+        topJson["weak"] = go.GetComponent<NewBehaviourScript>().WeakFactor.ToString("f3");
+        topJson["posx"] = go.GetComponent<NewBehaviourScript>().screenPos.x.ToString("f3");
+        topJson["posy"] = go.GetComponent<NewBehaviourScript>().screenPos.y.ToString("f3");
+        topJson["speed"] = go.GetComponent<MoveSpeed>().speed.ToString("f3");
+        topJson["rotate"] = go.GetComponent<MoveSpeed>().rotationSpeed.ToString("f3");
+        topJson["script"] = go.GetComponent<Renderer>().material.shader.name;
 
         JsonData cameras = new JsonData();
         cameras["Filter"] = GameObject.Find("TopFx").GetComponent<CameraFilter>().FilterName;
@@ -1106,18 +1106,17 @@ public class SetTexture : MonoBehaviour
         // named keys; the key names must match exactly those read back in ReadJosnSetting ("top",
         // "middle", "back", "Camera").
         JsonData jd = new JsonData();
-        jd.Add(gainx);
-        jd.Add(gains);
-        jd.Add(gaind);
+        jd.Add(topJson);
+        jd.Add(middleJson);
+        jd.Add(backJson);
         jd.Add(cameras);
 
-        var value = jd;
-        var g = new JsonData();
-        g["top"] = value[0];
-        g["middle"] = value[1];
-        g["back"] = value[2];
-        g["Camera"] = value[3];
-        String jsonStr = g.ToJson();
+        var root = new JsonData();
+        root["top"] = jd[0];
+        root["middle"] = jd[1];
+        root["back"] = jd[2];
+        root["Camera"] = jd[3];
+        String jsonStr = root.ToJson();
 
         string result = ParseJsonData(jsonStr);
         CreatJsonFile(result, filepath + "/data.json");
