@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.IO;
-using System.Text;
 using System.Text.RegularExpressions;
 using DG.Tweening;
 using LitJson;
@@ -866,18 +865,17 @@ public class SetTexture : MonoBehaviour
         }
     }
 
-    private void SetPicOffsetTilling(Texture vp, GameObject obj)
+    private void SetPicOffsetTilling(Texture texture, GameObject obj)
     {
         var block = new MaterialPropertyBlock();
-        //vp pic
-        var videow = (float) vp.width;
-        var videoh = (float) vp.height;
-        Debug.Log("VideoPlayer==========>" + videow + videoh);
+        var width = (float) texture.width;
+        var height = (float) texture.height;
+        Debug.Log("VideoPlayer==========>" + width + height);
         obj.GetComponent<Renderer>().GetPropertyBlock(block);
         // Same centred crop as for video: a 1000x2000 picture gives tiling 2 and offset -0.5, so a
         // picture taller than it is wide repeats or clamps at the sides depending on the texture
         // wrap mode.
-        block.SetVector("_MainTex_ST", new Vector4(videoh / videow, 1, 0.5f - videoh / videow / 2, 0));
+        block.SetVector("_MainTex_ST", new Vector4(height / width, 1, 0.5f - height / width / 2, 0));
         obj.GetComponent<Renderer>().SetPropertyBlock(block);
     }
 
@@ -923,7 +921,7 @@ public class SetTexture : MonoBehaviour
         // elsewhere; it is closed before parsing, so malformed JSON does not leave it open.
         FileStream fs = new FileStream(filepath, FileMode.Open);
         StreamReader sr = new StreamReader(fs);
-        var ss = sr.ReadToEnd();
+        var json = sr.ReadToEnd();
         if (fs != null)
         {
             fs.Close();
@@ -934,8 +932,7 @@ public class SetTexture : MonoBehaviour
             sr.Close();
         }
 
-        JsonData data = JsonMapper.ToObject(ss);
-        return data;
+        return JsonMapper.ToObject(json);
     }
 
     private void SetJsonToPaper(string filepath)
@@ -1127,7 +1124,6 @@ public class SetTexture : MonoBehaviour
 
     private void CreatJsonFile(string jsonStr, string filepath)
     {
-        StringBuilder strBuilder = new StringBuilder();
         FileInfo f = new FileInfo(filepath);
         StreamWriter sw;
         if (!f.Exists)
