@@ -1274,7 +1274,7 @@ public class SetTexture : MonoBehaviour
     {
         // The rig is reset to level before capture so the screenshot shows the neutral view; the
         // capture itself is written at the end of the frame.
-        GameObject.Find("Setting").transform.localEulerAngles = new Vector3(0, 0, 0);
+        GameObject.Find("Setting").transform.localEulerAngles = Vector3.zero;
         Debug.Log("Screen:" + path);
         ScreenCapture.CaptureScreenshot(path);
     }

@@ -116,6 +116,7 @@ namespace UnityEngine
     {
         public float x, y, z;
         public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
+        public static Vector3 zero => new Vector3(0, 0, 0);
 
         // Unity's near-equality.
         public static bool operator ==(Vector3 a, Vector3 b) =>
